@@ -1,0 +1,159 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace FaceIcon
+{
+	/// <summary>
+	/// SendingForm の概要説明です。
+	/// </summary>
+	public class SendingForm : System.Windows.Forms.Form
+	{
+		private System.Windows.Forms.PictureBox pictureBox1;
+		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.ProgressBar progressBar;
+		Config config;
+		UserProfile userProfile;
+		TargetProfile targetProfile;
+		private System.Windows.Forms.LinkLabel cancenLabel;
+		System.Threading.Thread reporter;
+
+		/// <summary> 
+		/// 必要なデザイナ変数です。
+		/// </summary>
+		private System.ComponentModel.Container components = null;
+
+		public SendingForm(Config config,UserProfile userProfile,TargetProfile targetProfile)
+		{
+			//
+			// Windows フォーム デザイナ サポートに必要です。
+			//
+			InitializeComponent();
+
+			this.config=config;
+			this.userProfile=userProfile;
+			this.targetProfile=targetProfile;
+			// A Thread can be started only once, so this one is started only from Load.
+			this.reporter=new System.Threading.Thread(new System.Threading.ThreadStart(ReportProgress));
+		}
+
+		/// <summary>
+		/// 使用されているリソースに後処理を実行します。
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if(components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+		#region Windows フォーム デザイナで生成されたコード 
+		/// <summary>
+		/// デザイナ サポートに必要なメソッドです。
+		/// このメソッドの内容をコード エディタで変更しないでください。
+		/// </summary>
+		private void InitializeComponent()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SendingForm));
+			this.pictureBox1 = new System.Windows.Forms.PictureBox();
+			this.label1 = new System.Windows.Forms.Label();
+			this.progressBar = new System.Windows.Forms.ProgressBar();
+			this.cancenLabel = new System.Windows.Forms.LinkLabel();
+			this.SuspendLayout();
+			// 
+			// pictureBox1
+			// 
+			this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
+			this.pictureBox1.Location = new System.Drawing.Point(8, 8);
+			this.pictureBox1.Name = "pictureBox1";
+			this.pictureBox1.Size = new System.Drawing.Size(48, 48);
+			this.pictureBox1.TabIndex = 14;
+			this.pictureBox1.TabStop = false;
+			// 
+			// label1
+			// 
+			this.label1.Location = new System.Drawing.Point(64, 8);
+			this.label1.Name = "label1";
+			this.label1.TabIndex = 15;
+			this.label1.Text = "メールを送信中です";
+			// 
+			// progressBar
+			// 
+			this.progressBar.Location = new System.Drawing.Point(64, 24);
+			this.progressBar.Name = "progressBar";
+			this.progressBar.Size = new System.Drawing.Size(96, 16);
+			this.progressBar.Step = 1;
+			this.progressBar.TabIndex = 16;
+			// 
+			// cancenLabel
+			// 
+			this.cancenLabel.Location = new System.Drawing.Point(104, 48);
+			this.cancenLabel.Name = "cancenLabel";
+			this.cancenLabel.Size = new System.Drawing.Size(56, 16);
+			this.cancenLabel.TabIndex = 17;
+			this.cancenLabel.TabStop = true;
+			this.cancenLabel.Text = "キャンセル";
+			this.cancenLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.cancenLabel_LinkClicked);
+			// 
+			// SendingForm
+			// 
+			this.AutoScaleBaseSize = new System.Drawing.Size(5, 12);
+			this.ClientSize = new System.Drawing.Size(168, 69);
+			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.cancenLabel,
+																		  this.progressBar,
+																		  this.label1,
+																		  this.pictureBox1});
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.Name = "SendingForm";
+			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
+			this.Text = "SendingForm";
+			this.Load += new System.EventHandler(this.SendingForm_Load);
+			this.ResumeLayout(false);
+
+		}
+		#endregion
+
+		private void SendingForm_Load(object sender, System.EventArgs e)
+		{
+			// If the image or icon fails to load, reporter.Start is skipped, so the progress never
+			// runs and the form does not close itself.
+			try{
+				Util.LoadImage(pictureBox1,targetProfile.IconPath);
+				Util.LoadIcon(this,targetProfile.IconPath);
+				reporter.Start();
+			}catch{}
+		}
+
+		/// <summary>
+		/// Runs on the worker thread. It makes 100 steps with at least 2 ms each, so at least 200
+		/// ms pass before the form closes.
+		/// </summary>
+		void ReportProgress(){
+			progressBar.Visible=true;
+			progressBar.Minimum=0;
+			progressBar.Maximum=100;
+			progressBar.Value=0;
+			progressBar.Step=1;
+			for(int i=0;i<100;++i){
+				progressBar.PerformStep();
+				System.Threading.Thread.Sleep(2);
+			}
+			this.Close();
+		}
+
+		/// <summary>
+		/// Cancel ends the whole application rather than only this form.
+		/// </summary>
+		private void cancenLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		{
+			Application.Exit();
+		}
+	}
+}
