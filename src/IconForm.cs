@@ -126,6 +126,17 @@ namespace FaceIcon
 			get { return faceIcon;}
 		}
 
+		private void InitIconForm()
+		{
+			InitializeComponent();
+
+			mode = new EditMode();
+			grid = new GridMode();
+			selectRegion = new SelectRegion(this);
+			filledPixels = new bool[ICON_WIDTH, ICON_HEIGHT];
+			ChangeFormState(mode.tool);
+		}
+
 		private void ChangeFormState(ToolMode tm)
 		{
 			switch(tm){
@@ -171,6 +182,37 @@ namespace FaceIcon
 				ChangeFormState(mode.tool);
 			}
 
+		}
+		private void LoadImage(string fileName){
+			// The file is only read while loading; LoadImage(Image) keeps its own copy.
+			using(System.IO.FileStream fileStream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)){
+				LoadImage(new Bitmap(fileStream));
+			}
+		}
+		/// <summary>
+		/// Scales the picture to fit pictureBox1, keeping its proportions, and starts over: an
+		/// earlier selection, crop, strokes and filled cells are dropped.
+		/// </summary>
+		private void LoadImage(Image image){
+			originalBmp = new Bitmap(image);
+			resizeRate = Math.Min((float)pictureBox1.ClientSize.Width / originalBmp.Width,
+			                      (float)pictureBox1.ClientSize.Height / originalBmp.Height);
+			resizeBmp = new Bitmap(originalBmp, (int)(originalBmp.Width * resizeRate), (int)(originalBmp.Height * resizeRate));
+			// SizeMode is CenterImage, so the picture box shows resizeBmp at this point.
+			resizeBmpPoint = new Point((pictureBox1.ClientSize.Width - resizeBmp.Width) / 2,
+			                           (pictureBox1.ClientSize.Height - resizeBmp.Height) / 2);
+
+			pictureBox1.Image = new Bitmap(resizeBmp);
+			graphics = Graphics.FromImage(pictureBox1.Image);
+			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+
+			selectRegion = new SelectRegion(this);
+			clipBmp = null;
+			resizeClipBmp = null;
+			filledPixels = new bool[ICON_WIDTH, ICON_HEIGHT];
+			dotHolder.Clear();
+			strokeHolder = null;
+			undoCount = 0;
 		}
 		private void ClipSelection(){
 			if(selectRegion.Path == null){
@@ -250,6 +292,37 @@ namespace FaceIcon
 			dotHolder.Add(undoCount, strokeHolder);
 			undoCount++;
 			strokeHolder = null;
+		}
+		/// <summary>
+		/// One dab of the pen: penSize x penSize icon cells from the cell under p. The left button
+		/// fills them, the right clears them. The dab goes into strokeHolder as a Hashtable of
+		/// FillPoint, in the shape UndoStroke and RedoStroke read.
+		/// </summary>
+		private void CreateStroke(Point p){
+			if(mode.mouse == MouseMode.UP) return;
+			if(strokeHolder == null){
+				strokeHolder = new Hashtable();
+				strokeCount = 0;
+			}
+			bool fill = (mode.mouse == MouseMode.DOWN_LEFT);
+			int cellX = (int)Math.Floor(p.X / resizeClipRate);
+			int cellY = (int)Math.Floor(p.Y / resizeClipRate);
+
+			Hashtable points = new Hashtable();
+			for(int x = cellX; x < cellX + penSize; x++){
+				for(int y = cellY; y < cellY + penSize; y++){
+					if(x < 0 || x >= ICON_WIDTH || y < 0 || y >= ICON_HEIGHT) continue;
+					FillPoint fp = new FillPoint();
+					fp.point = new Point(x, y);
+					fp.filled = fill;
+					fp.changed = (filledPixels[x,y] != fill);
+					filledPixels[x,y] = fill;
+					points.Add(fp.point, fp);
+				}
+			}
+			strokeHolder.Add(strokeCount, points);
+			strokeCount++;
+			UpdateGraphics();
 		}
 		/// <summary>
 		/// Reverses only points whose changed flag is set. A point that ended filled is cleared and
@@ -373,6 +446,30 @@ namespace FaceIcon
 				moveDefault.X = (center.X - mouseP.X) + resizeBmpPoint.X;
 				moveDefault.Y = (center.Y - mouseP.Y) + resizeBmpPoint.Y;
 				
+			}
+
+			/// <summary>
+			/// Turns a mouse point into a point on resizeBmp, kept inside it.
+			/// </summary>
+			private Point ToBitmapPoint(Point p){
+				Bitmap resizeBmp = iconForm.resizeBmp;
+				Point resizeBmpPoint = iconForm.resizeBmpPoint;
+
+				return new Point(Math.Min(Math.Max(p.X - resizeBmpPoint.X, 0), resizeBmp.Width),
+				                 Math.Min(Math.Max(p.Y - resizeBmpPoint.Y, 0), resizeBmp.Height));
+			}
+			public void CreateStartPoint(Point p){
+				start = ToBitmapPoint(p);
+				end = start;
+				path = null;
+				bold = false;
+			}
+			public void UpdateSelection(Point p){
+				end = ToBitmapPoint(p);
+				path = new System.Drawing.Drawing2D.GraphicsPath();
+				path.AddRectangle(new Rectangle(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y),
+				                                Math.Abs(end.X - start.X), Math.Abs(end.Y - start.Y)));
+				iconForm.UpdateGraphics();
 			}
 
 			public void UpdateMoveSelection(Point p){
@@ -743,6 +840,47 @@ namespace FaceIcon
 				}
 					
 			}
+		}
+		private void pictureBox1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			switch(mode.tool){
+				case ToolMode.SELECT:{
+					if(mode.mouse == MouseMode.DOWN_LEFT){
+						selectRegion.UpdateSelection(new Point(e.X, e.Y));
+					}
+					break;
+				}
+				case ToolMode.MOVE:{
+					if(mode.mouse == MouseMode.DOWN_LEFT && selectRegion.Path != null){
+						selectRegion.UpdateMoveSelection(new Point(e.X, e.Y));
+					}
+					break;
+				}
+				case ToolMode.PEN:{
+					currentMousePoint = new Point(e.X, e.Y);
+					if(mode.mouse == MouseMode.UP){
+						UpdateGraphics();
+					}else{
+						CreateStroke(currentMousePoint);
+					}
+					break;
+				}
+			}
+		}
+		private void pictureBox1_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			switch(mode.tool){
+				case ToolMode.SELECT:
+				case ToolMode.MOVE:{
+					selectRegion.FixSelection();
+					break;
+				}
+				case ToolMode.PEN:{
+					CreateUndoBuffer();
+					break;
+				}
+			}
+			mode.mouse = MouseMode.UP;
 		}
 		private void InitializeComponent()
 		{
