@@ -1,0 +1,85 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace FaceIcon.Tests
+{
+	[TestFixture]
+	public class ConfigFormTest
+	{
+		Config config;
+
+		[SetUp]
+		public void MakeProgramDirectory()
+		{
+			config = new Config();
+			config.ProgramDirectory = TestUtil.NewDirectory();
+		}
+
+		void FillIn(ConfigForm form, string contact)
+		{
+			TestUtil.SetText(form, "textBoxUserName", "Alice");
+			TestUtil.SetText(form, "textBoxUserAddress", "alice@example.com");
+			TestUtil.SetText(form, "textBoxSmtpHost", "127.0.0.1");
+			TestUtil.SetText(form, "textBoxTargetName", contact);
+			TestUtil.SetText(form, "textBoxTargetAddress", "bob@example.com");
+			TestUtil.SetText(form, "textBoxMobileAddress", "bob@mobile.example.com");
+		}
+
+		[Test]
+		public void OkWritesTheProfileTheShortcutAndTheFaceIcon()
+		{
+			string contact = "ConfigTest" + Guid.NewGuid().ToString("N");
+			string shortcut = Path.Combine(TestUtil.Desktop(), contact + ".lnk");
+			string picture = TestUtil.SavePicture(config.ProgramDirectory, 96, 96);
+			ConfigForm form = new ConfigForm(config, null, null);
+			FillIn(form, contact);
+			TestUtil.WhenOpen<IconForm>(delegate(IconForm iconForm) {
+				TestUtil.CropGreen(iconForm, picture);
+				TestUtil.Stroke(iconForm, MouseButtons.Left, 5, 7, 5);
+				((Button)TestUtil.Field(iconForm, "buttonOK")).PerformClick();
+			});
+
+			try {
+				TestUtil.Click(form, "buttonIcon_Click");
+				TestUtil.Click(form, "buttonOK_Click");
+
+				Assert.AreEqual(DialogResult.OK, form.DialogResult);
+				Assert.AreEqual(new string[] { "Alice", "alice@example.com", "127.0.0.1" }, File.ReadAllLines(config.UserProfilePath));
+				string iconPath = Path.Combine(config.ProgramDirectory, contact + ".ico");
+				StringAssert.Contains("-n \"" + contact + "\" -a \"bob@example.com\" -m \"bob@mobile.example.com\" -d \"" + config.ProgramDirectory + "\"", TestUtil.LnkInfo(shortcut));
+				StringAssert.Contains("Icon location\t\t\t: " + iconPath + "\n", TestUtil.LnkInfo(shortcut));
+				using (Icon icon = new Icon(iconPath)) {
+					Bitmap face = icon.ToBitmap();
+					Assert.AreEqual(new Size(48, 48), face.Size);
+					Assert.AreEqual(0, face.GetPixel(6, 5).A);
+					Assert.AreEqual(255, face.GetPixel(8, 5).A);
+					Assert.Greater(face.GetPixel(8, 5).G, 200);
+				}
+			} finally {
+				File.Delete(shortcut);
+			}
+		}
+
+		[Test]
+		public void AContactWithNoNameSavesNothing()
+		{
+			ConfigForm form = new ConfigForm(config, null, null);
+			FillIn(form, "");
+			bool refused = false;
+			TestUtil.WhenOpen<Form>(delegate(Form message) {
+				refused = message.GetType().Name.Contains("MessageBox");
+				message.Close();
+			});
+
+			TestUtil.Click(form, "buttonOK_Click");
+
+			Assert.IsTrue(refused);
+			Assert.AreNotEqual(DialogResult.OK, form.DialogResult);
+			Assert.IsFalse(File.Exists(config.UserProfilePath));
+			Assert.IsFalse(File.Exists(Path.Combine(TestUtil.Desktop(), ".lnk")));
+		}
+	}
+}
