@@ -132,7 +132,8 @@ namespace FaceIcon
 		  LoadFaceIcon();
 		}
 	  this.Text = targetProfile.Name;
-	  mailSender.Start();
+	  if(!canceled)
+		mailSender.Start();
 	}
 	void LoadFaceIcon()
 	{
@@ -149,6 +150,7 @@ namespace FaceIcon
 		  //画像ファイルの読み込みに失敗した
 		  MessageBox.Show("アイコンファイルの読み込みに失敗しました\n"+e.Message);
 		  // A failing icon load ends the whole application, so no mail is sent.
+		  canceled=true;
 		  Application.Exit();
 		}
 	}
@@ -203,9 +205,9 @@ namespace FaceIcon
 	  catch (Exception e)
 		{
 		  MessageBox.Show("送信に失敗しました．SMTPサーバーの設定などを確認してください．\n"+e.Message);
-		  // Exit is only requested here, so the lines after the catch still run and show the
-		  // completed text.
+		  // Exit is only requested here, so return keeps the completed text from showing.
 		  Application.Exit();
+		  return;
 		}
 	  messageLabel.Text="送信が完了しました";
 	  Thread.Sleep(sleepTime);

@@ -30,7 +30,6 @@ namespace FaceIcon{
 		string Subject(MailMessage mail){
 			Encoding utf8=Encoding.Default;
 			Encoding jis=Encoding.GetEncoding(utf8.BodyName);
-			mail.Subject="あいうえお";
 			byte[] convertedSubject=Encoding.Convert(utf8,jis,utf8.GetBytes(mail.Subject));
 			string subject="=?"+jis.BodyName+"?B?"+Convert.ToBase64String(convertedSubject)+"=?=";
 			return subject;

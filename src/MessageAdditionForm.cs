@@ -127,7 +127,6 @@ namespace FaceIcon
 			this.Name = "MessageAdditionForm";
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.Text = "MessageAdditionForm";
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.FormClosing);
 			this.Load += new System.EventHandler(this.MessageAdditionForm_Load);
 			this.ResumeLayout(false);
 
@@ -135,11 +134,13 @@ namespace FaceIcon
 		#endregion
 
 		/// <summary>
-		/// Cancel ends the whole application, not only this form.
+		/// Cancel, like any close, ends the whole application: FileTransferForm, which opens this
+		/// form, exits once it closes. Called from inside this dialog, Application.Exit left the
+		/// program running under Mono (and from its Closing, came back there without end).
 		/// </summary>
 		private void CancelLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			Application.Exit();
+			Close();
 		}
 		private void MessageAdditionForm_Load(object sender, System.EventArgs e)
 		{
@@ -167,14 +168,6 @@ namespace FaceIcon
 			get{
 				return messageTextBox.Text;
 			}
-		}
-
-		/// <summary>
-		/// Any close, including the one from the submit button, also ends the application.
-		/// </summary>
-		private void FormClosing(object sender, System.ComponentModel.CancelEventArgs e)
-		{
-			Application.Exit();
 		}
 	}
 }

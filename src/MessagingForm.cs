@@ -44,7 +44,7 @@ namespace FaceIcon
 			this.targetProfile=targetProfile;
 			// The mobile address is added first, so it is the default recipient whenever both are
 			// set.
-			if(targetProfile.MobileAddress!="")
+			if(!String.IsNullOrEmpty(targetProfile.MobileAddress))
 				comboBox1.Items.Add(targetProfile.MobileAddress);
 			if(targetProfile.Address!="")
 				comboBox1.Items.Add(targetProfile.Address);
@@ -207,6 +207,7 @@ namespace FaceIcon
 					mailMessage.Subject=richTextBox1.Text.Substring(0,15)+"...";
 				}
 				mailMessage.Body=richTextBox1.Text;
+				new SendingForm(config,userProfile,targetProfile).ShowDialog();
 
 				// SmtpServer is static, so it applies to every SmtpMail.Send in the process.
 				try{
@@ -243,7 +244,7 @@ namespace FaceIcon
 				// The list is rebuilt from the edited profile. If both addresses are now empty,
 				// toAddress keeps its old value.
 				comboBox1.Items.Clear();
-				if(targetProfile.MobileAddress!="")
+				if(!String.IsNullOrEmpty(targetProfile.MobileAddress))
 					comboBox1.Items.Add(targetProfile.MobileAddress);
 				if(targetProfile.Address!="")
 					comboBox1.Items.Add(targetProfile.Address);

@@ -31,8 +31,8 @@ namespace FaceIcon{
 		}
 		public string FullAddress{
 			get{
-				// Built as "<address> name". Address a and name n give "<a> n".
-				return "<"+address+"> "+name;
+				// Built as the mailbox "name <address>". Address a and name n give "n <a>".
+				return name+" <"+address+">";
 			}
 		}
 	}

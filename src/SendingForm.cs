@@ -122,13 +122,13 @@ namespace FaceIcon
 
 		private void SendingForm_Load(object sender, System.EventArgs e)
 		{
-			// If the image or icon fails to load, reporter.Start is skipped, so the progress never
-			// runs and the form does not close itself.
+			// If the image or icon fails to load, the default picture stays; the progress runs and
+			// the form closes itself either way.
 			try{
 				Util.LoadImage(pictureBox1,targetProfile.IconPath);
 				Util.LoadIcon(this,targetProfile.IconPath);
-				reporter.Start();
 			}catch{}
+			reporter.Start();
 		}
 
 		/// <summary>

@@ -104,7 +104,7 @@ namespace FaceIcon.Tests
 		public static void WhenOpen<T>(Action<T> action) where T : Form
 		{
 			Timer timer = new Timer();
-			timer.Interval = 100;
+			timer.Interval = 50;
 			timer.Tick += delegate {
 				foreach (Form open in Application.OpenForms) {
 					if (open is T) {
