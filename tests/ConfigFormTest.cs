@@ -49,8 +49,9 @@ namespace FaceIcon.Tests
 				Assert.AreEqual(DialogResult.OK, form.DialogResult);
 				Assert.AreEqual(new string[] { "Alice", "alice@example.com", "127.0.0.1" }, File.ReadAllLines(config.UserProfilePath));
 				string iconPath = Path.Combine(config.ProgramDirectory, contact + ".ico");
-				StringAssert.Contains("-n \"" + contact + "\" -a \"bob@example.com\" -m \"bob@mobile.example.com\" -d \"" + config.ProgramDirectory + "\"", TestUtil.LnkInfo(shortcut));
-				StringAssert.Contains("Icon location\t\t\t: " + iconPath + "\n", TestUtil.LnkInfo(shortcut));
+				string info = TestUtil.LnkInfo(shortcut);
+				StringAssert.Contains("-n \"" + contact + "\" -a \"bob@example.com\" -m \"bob@mobile.example.com\" -d \"" + config.ProgramDirectory + "\"", info);
+				StringAssert.Contains("Icon location\t\t\t: " + iconPath + "\n", info);
 				using (Icon icon = new Icon(iconPath)) {
 					Bitmap face = icon.ToBitmap();
 					Assert.AreEqual(new Size(48, 48), face.Size);
