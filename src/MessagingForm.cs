@@ -207,16 +207,17 @@ namespace FaceIcon
 					mailMessage.Subject=richTextBox1.Text.Substring(0,15)+"...";
 				}
 				mailMessage.Body=richTextBox1.Text;
-				new SendingForm(config,userProfile,targetProfile).ShowDialog();
-
-				// SmtpServer is static, so it applies to every SmtpMail.Send in the process.
-				try{
-					SmtpMail.SmtpServer=userProfile.SmtpHost;
-					SmtpMail.Send(mailMessage);
-				}catch(Exception error){
-					MessageBox.Show("送信に失敗しました．SMTPサーバーの設定などを確認してください．\n"+error.Message);
-					// Failure ends the application just as success does.
-					Application.Exit();
+				// キャンセルされた時は送らずに終わる
+				if(new SendingForm(config,userProfile,targetProfile).ShowDialog()==DialogResult.OK){
+					// SmtpServer is static, so it applies to every SmtpMail.Send in the process.
+					try{
+						SmtpMail.SmtpServer=userProfile.SmtpHost;
+						SmtpMail.Send(mailMessage);
+					}catch(Exception error){
+						MessageBox.Show("送信に失敗しました．SMTPサーバーの設定などを確認してください．\n"+error.Message);
+						// Failure ends the application just as success does.
+						Application.Exit();
+					}
 				}
 			}
 

@@ -18,6 +18,7 @@ namespace FaceIcon
 		TargetProfile targetProfile;
 		private System.Windows.Forms.LinkLabel cancenLabel;
 		System.Threading.Thread reporter;
+		bool canceled=false;
 
 		/// <summary> 
 		/// 必要なデザイナ変数です。
@@ -133,7 +134,10 @@ namespace FaceIcon
 
 		/// <summary>
 		/// Runs on the worker thread. It makes 100 steps with at least 2 ms each, so at least 200
-		/// ms pass before the form closes.
+		/// ms pass before the form closes with DialogResult OK; a cancel stops it at the next step
+		/// and closes the form with DialogResult Cancel. Each step is painted on the form's own
+		/// thread: under Mono, painting from here while the form's thread paints too broke the
+		/// form.
 		/// </summary>
 		void ReportProgress(){
 			progressBar.Visible=true;
@@ -141,19 +145,21 @@ namespace FaceIcon
 			progressBar.Maximum=100;
 			progressBar.Value=0;
 			progressBar.Step=1;
-			for(int i=0;i<100;++i){
-				progressBar.PerformStep();
+			for(int i=0;i<100 && !canceled;++i){
+				progressBar.Invoke(new MethodInvoker(progressBar.PerformStep));
 				System.Threading.Thread.Sleep(2);
 			}
+			this.DialogResult=canceled?DialogResult.Cancel:DialogResult.OK;
 			this.Close();
 		}
 
 		/// <summary>
-		/// Cancel ends the whole application rather than only this form.
+		/// Cancel makes the worker close this form with DialogResult Cancel, so MessagingForm, which
+		/// opens it, ends the application without sending.
 		/// </summary>
 		private void cancenLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			Application.Exit();
+			canceled=true;
 		}
 	}
 }

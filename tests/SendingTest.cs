@@ -55,6 +55,19 @@ namespace FaceIcon.Tests
 			StringAssert.Contains("\nSee you at the station at ten\n", mail);
 		}
 
+		[Test, Timeout(30000)]
+		public void CancelInTheSendingWindowSendsNothing()
+		{
+			MessagingForm form = new MessagingForm(config, user, target);
+			TestUtil.WhenOpen<SendingForm>(delegate(SendingForm sending) {
+				TestUtil.Call(sending, "cancenLabel_LinkClicked", sending, new LinkLabelLinkClickedEventArgs(null));
+			});
+
+			TestUtil.Click(form, "button1_Click");
+
+			Assert.AreEqual(0, receiver.Messages.Count);
+		}
+
 		[Test]
 		public void StartedWithoutMobileAddressTheWindowSendsToTheAddress()
 		{
