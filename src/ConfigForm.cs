@@ -38,7 +38,7 @@ namespace FaceIcon
 		Config config;
 		UserProfile userProfile;
 		TargetProfile targetProfile;
-		Icon faceIcon=null;	// IconFormで作った顔アイコン（OKで書き出す）
+		Icon faceIcon=null;	// 今の顔アイコンかIconFormで作った顔アイコン（OKで書き出す）
 
 		public ConfigForm(Config config,UserProfile userProfile,TargetProfile targetProfile)
 		{
@@ -63,9 +63,10 @@ namespace FaceIcon
 			textBoxTargetAddress.Text=targetProfile.Address;
 			textBoxMobileAddress.Text=targetProfile.MobileAddress;
 
-			// 顔アイコンがまだ無い時は画像なしのまま
+			// 顔アイコンがまだ無い時は画像なしのまま．今の顔もOKで今の名前の顔アイコンとして書き出す
 			try{
 				Util.LoadImage(pictureBox1,targetProfile.IconPath);
+				faceIcon=new Icon(targetProfile.IconPath);
 			}catch{}
 		}
 

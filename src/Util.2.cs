@@ -108,15 +108,15 @@ namespace FaceIcon
                     }
                 }
             
-            // Fills slots 1 to 254 only, because 0 and 255 are set to black and white below. A
-            // candidate that is black or white is skipped, so that slot keeps whatever the
-            // ColorPalete constructor set.
+            // Fills slots 1 to 254 only, because 0 and 255 are set to black and white below; slot
+            // n takes the n-th most frequent colour, colorCounts[n - 1]. A candidate that is black
+            // or white is skipped, so that slot keeps whatever the ColorPalete constructor set.
             for (int loop = 1; loop < 255; loop++) {
                 // Expands the 4-bit channel back to 8 bits, e.g. key 0xF80 gives red 240, green
                 // 128 and blue 0.
-                byte red = (byte)(((colorCounts[loop].color & 0xF00) / 256) * 16);
-                byte green = (byte)(((colorCounts[loop].color & 0x0F0) / 16) * 16);
-                byte blue = (byte)((colorCounts[loop].color & 0x00F) * 16);
+                byte red = (byte)(((colorCounts[loop - 1].color & 0xF00) / 256) * 16);
+                byte green = (byte)(((colorCounts[loop - 1].color & 0x0F0) / 16) * 16);
+                byte blue = (byte)((colorCounts[loop - 1].color & 0x00F) * 16);
                 if (((red != 0) || (green != 0) || (blue != 0)) && ((red != 255) || (green != 255) || (blue != 255))){
                     colorPaletes[loop].blue = blue;
                     colorPaletes[loop].green = green;

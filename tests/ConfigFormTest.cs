@@ -65,6 +65,50 @@ namespace FaceIcon.Tests
 		}
 
 		[Test]
+		public void RenamingAContactMovesItsShortcutAndKeepsItsFace()
+		{
+			string old = "RenameTest" + Guid.NewGuid().ToString("N");
+			string renamed = old + "New";
+			UserProfile user = new UserProfile();
+			TargetProfile target = new TargetProfile();
+			target.Name = old;
+			target.Address = "bob@example.com";
+			// As FaceIcon.CreateTargetProfile finds the face that ConfigForm wrote.
+			target.IconPath = config.IconDirectory + "\\" + old + ".ico";
+			using (Bitmap face = new Bitmap(48, 48)) {
+				using (Graphics g = Graphics.FromImage(face)) {
+					g.Clear(Color.Black);
+					g.FillRectangle(Brushes.Lime, 8, 8, 40, 40);
+				}
+				new UtilBitmap(Path.Combine(config.IconDirectory, old + ".ico"), face).CreateBitmapIcon();
+			}
+			target.Save(config);
+			MessagingForm form = new MessagingForm(config, user, target);
+			TestUtil.WhenOpen<ConfigForm>(delegate(ConfigForm settings) {
+				FillIn(settings, renamed);
+				TestUtil.Click(settings, "buttonOK_Click");
+			});
+
+			try {
+				TestUtil.Call(form, "linkLabel1_LinkClicked", form, new LinkLabelLinkClickedEventArgs(null));
+
+				Assert.IsFalse(File.Exists(Path.Combine(TestUtil.Desktop(), old + ".lnk")));
+				StringAssert.Contains("-n \"" + renamed + "\"", TestUtil.LnkInfo(Path.Combine(TestUtil.Desktop(), renamed + ".lnk")));
+				using (Icon oldIcon = new Icon(Path.Combine(config.ProgramDirectory, old + ".ico")))
+				using (Icon icon = new Icon(Path.Combine(config.ProgramDirectory, renamed + ".ico"))) {
+					Bitmap oldFace = oldIcon.ToBitmap(), face = icon.ToBitmap();
+					Assert.AreEqual(0, face.GetPixel(4, 4).A);
+					for (int y = 0; y < 48; y++)
+						for (int x = 0; x < 48; x++)
+							Assert.AreEqual(oldFace.GetPixel(x, y), face.GetPixel(x, y));
+				}
+			} finally {
+				File.Delete(Path.Combine(TestUtil.Desktop(), old + ".lnk"));
+				File.Delete(Path.Combine(TestUtil.Desktop(), renamed + ".lnk"));
+			}
+		}
+
+		[Test]
 		public void AContactWithNoNameSavesNothing()
 		{
 			ConfigForm form = new ConfigForm(config, null, null);
