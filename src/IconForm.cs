@@ -111,7 +111,8 @@ namespace FaceIcon
 			InitIconForm();
 			
 			imageIsIcon = true;
-			LoadImage(image);
+			// フォームの大きさが決まる Load で読み込む（Mono ではそこで拡大縮小される）
+			this.Load += delegate { LoadImage(image); };
 			mode.tool = ToolMode.SELECT;
 			ChangeFormState(mode.tool);
 			
@@ -239,16 +240,18 @@ namespace FaceIcon
 			// The crop is scaled to exactly ICON_WIDTH x ICON_HEIGHT, so filledPixels and every
 			// 48-step loop index into clipBmp directly.
 			clipBmp = new Bitmap(cbmp ,ICON_WIDTH, ICON_HEIGHT);
-			resizeClipBmp = new Bitmap(clipBmp, pictureBox1.Width, pictureBox1.Height);
-			// Screen pixels per icon pixel, 384 / 48 = 8 with the designer size, used by the grid,
-			// fill and cursor drawing.
-			resizeClipRate = (float)pictureBox1.Width / (float)ICON_WIDTH;
+			// Screen pixels per icon pixel, used by the grid, fill and cursor drawing: a whole
+			// number, so that the cells are square and all fit in the picture box, whose sides
+			// differ once the form is scaled. 382 / 48 gives 7 with the designer size.
+			resizeClipRate = Math.Min(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height) / ICON_WIDTH;
+			resizeClipBmp = new Bitmap(clipBmp, ICON_WIDTH * (int)resizeClipRate, ICON_HEIGHT * (int)resizeClipRate);
 			
-			// graphics draws on this copy, so the pen overlay never touches resizeClipBmp, which
-			// UpdateGraphics redraws from.
-			pictureBox1.Image = new Bitmap(resizeClipBmp);
+			// graphics draws on this picture of the box's size, so the pen overlay never touches
+			// resizeClipBmp, which UpdateGraphics redraws from at the top left.
+			pictureBox1.Image = new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
 			graphics = Graphics.FromImage(pictureBox1.Image);
 			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			graphics.DrawImage(resizeClipBmp, 0, 0);
 			
 			// Only an image passed to the constructor has its fully transparent pixels (ARGB
 			// 0,0,0,0) pre-marked as filled.
@@ -294,34 +297,46 @@ namespace FaceIcon
 			strokeHolder = null;
 		}
 		/// <summary>
-		/// One dab of the pen: penSize x penSize icon cells from the cell under p. The left button
-		/// fills them, the right clears them. The dab goes into strokeHolder as a Hashtable of
-		/// FillPoint, in the shape UndoStroke and RedoStroke read.
+		/// Dabs of the pen: penSize x penSize icon cells from each cell on the way from the last pen
+		/// point to the cell under p. The left button fills them, the right clears them. Each dab
+		/// goes into strokeHolder as a Hashtable of FillPoint, in the shape UndoStroke and
+		/// RedoStroke read.
 		/// </summary>
 		private void CreateStroke(Point p){
 			if(mode.mouse == MouseMode.UP) return;
 			if(strokeHolder == null){
 				strokeHolder = new Hashtable();
 				strokeCount = 0;
+				pastPenPoint = p;
 			}
 			bool fill = (mode.mouse == MouseMode.DOWN_LEFT);
-			int cellX = (int)Math.Floor(p.X / resizeClipRate);
-			int cellY = (int)Math.Floor(p.Y / resizeClipRate);
+			int pastX = (int)Math.Floor(pastPenPoint.X / resizeClipRate);
+			int pastY = (int)Math.Floor(pastPenPoint.Y / resizeClipRate);
+			int endX = (int)Math.Floor(p.X / resizeClipRate);
+			int endY = (int)Math.Floor(p.Y / resizeClipRate);
+			pastPenPoint = p;
 
-			Hashtable points = new Hashtable();
-			for(int x = cellX; x < cellX + penSize; x++){
-				for(int y = cellY; y < cellY + penSize; y++){
-					if(x < 0 || x >= ICON_WIDTH || y < 0 || y >= ICON_HEIGHT) continue;
-					FillPoint fp = new FillPoint();
-					fp.point = new Point(x, y);
-					fp.filled = fill;
-					fp.changed = (filledPixels[x,y] != fill);
-					filledPixels[x,y] = fill;
-					points.Add(fp.point, fp);
+			// A dab on every cell from the last pen point to p, so a quick drag leaves no gaps.
+			int steps = Math.Max(Math.Abs(endX - pastX), Math.Abs(endY - pastY));
+			for(int step = 0; step <= steps; step++){
+				int cellX = pastX + (endX - pastX) * step / Math.Max(steps, 1);
+				int cellY = pastY + (endY - pastY) * step / Math.Max(steps, 1);
+
+				Hashtable points = new Hashtable();
+				for(int x = cellX; x < cellX + penSize; x++){
+					for(int y = cellY; y < cellY + penSize; y++){
+						if(x < 0 || x >= ICON_WIDTH || y < 0 || y >= ICON_HEIGHT) continue;
+						FillPoint fp = new FillPoint();
+						fp.point = new Point(x, y);
+						fp.filled = fill;
+						fp.changed = (filledPixels[x,y] != fill);
+						filledPixels[x,y] = fill;
+						points.Add(fp.point, fp);
+					}
 				}
+				strokeHolder.Add(strokeCount, points);
+				strokeCount++;
 			}
-			strokeHolder.Add(strokeCount, points);
-			strokeCount++;
 			UpdateGraphics();
 		}
 		/// <summary>

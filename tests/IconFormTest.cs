@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -9,11 +10,39 @@ namespace FaceIcon.Tests
 	public class IconFormTest
 	{
 		string picture;
+		IconForm shown;
 
 		[SetUp]
 		public void MakePicture()
 		{
 			picture = TestUtil.SavePicture(TestUtil.NewDirectory(), 96, 96);
+		}
+
+		[TearDown]
+		public void CloseForm()
+		{
+			if (shown != null)
+				shown.Dispose();
+			shown = null;
+		}
+
+		// The form shown, so that its Load scales it as in a run.
+		IconForm Show(IconForm form)
+		{
+			shown = form;
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		// Drags a selection over the whole picture as it shows, from its far corner, and crops it.
+		static Bitmap CropWhole(IconForm form)
+		{
+			Point at = TestUtil.PictureAt(form);
+			Size size = ((PictureBox)TestUtil.Field(form, "pictureBox1")).Image.Size;
+			TestUtil.Drag(form, MouseButtons.Left, at + size, at);
+			TestUtil.Click(form, "buttonCut_Click");
+			return (Bitmap)TestUtil.Field(form, "clipBmp");
 		}
 
 		IconForm CropGreen()
@@ -91,6 +120,59 @@ namespace FaceIcon.Tests
 			Assert.IsTrue(TestUtil.Filled(form, 5, 5));
 			Assert.IsFalse(TestUtil.Filled(form, 5, 10));
 			Assert.IsTrue(TestUtil.Filled(form, 5, 20));
+		}
+
+		[Test]
+		public void AfterTheCropEveryCellLiesInTheBoxOverItsOwnPartOfTheCrop()
+		{
+			string path = Path.Combine(TestUtil.NewDirectory(), "red-above-blue.png");
+			using (Bitmap bmp = new Bitmap(96, 96)) {
+				using (Graphics g = Graphics.FromImage(bmp)) {
+					g.Clear(Color.Red);
+					g.FillRectangle(Brushes.Blue, 0, 48, 96, 48);
+				}
+				bmp.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+			}
+			IconForm form = Show(new IconForm());
+			TestUtil.DropFile(form, path);
+			Bitmap crop = CropWhole(form);
+
+			PictureBox box = (PictureBox)TestUtil.Field(form, "pictureBox1");
+			Assert.IsTrue(new Rectangle(Point.Empty, box.ClientSize).Contains(TestUtil.Cell(form, 47, 47)), "the last cell lies in the box");
+			Point cell = TestUtil.Cell(form, 10, 22), at = TestUtil.PictureAt(form);
+			Assert.AreEqual(crop.GetPixel(10, 22), ((Bitmap)box.Image).GetPixel(cell.X - at.X, cell.Y - at.Y));
+		}
+
+		[Test]
+		public void APassedInFaceSelectedWholeAsItShowsCropsWhole()
+		{
+			Bitmap face = new Bitmap(48, 48);
+			using (Graphics g = Graphics.FromImage(face)) {
+				g.Clear(Color.Red);
+				g.FillRectangle(Brushes.Lime, 24, 0, 24, 24);
+				g.FillRectangle(Brushes.Blue, 0, 24, 24, 24);
+				g.FillRectangle(Brushes.Yellow, 24, 24, 24, 24);
+			}
+			IconForm form = Show(new IconForm(face));
+			Bitmap crop = CropWhole(form);
+
+			for (int y = 0; y < 48; y++)
+				for (int x = 0; x < 48; x++)
+					Assert.AreEqual(face.GetPixel(x, y), crop.GetPixel(x, y), "pixel " + x + "," + y);
+		}
+
+		[Test]
+		public void OneQuickMoveAcrossARowPaintsEveryCellBetween()
+		{
+			IconForm form = Show(new IconForm());
+			TestUtil.CropGreen(form, picture);
+			TestUtil.Stroke(form, MouseButtons.Left, 2, 20, 10);
+
+			for (int x = 2; x <= 20; x++)
+				Assert.IsTrue(TestUtil.Filled(form, x, 10), "cell " + x);
+			TestUtil.Click(form, "buttonToolUndo_Click");
+			for (int x = 2; x <= 20; x++)
+				Assert.IsFalse(TestUtil.Filled(form, x, 10), "undone cell " + x);
 		}
 	}
 }

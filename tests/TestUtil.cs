@@ -117,6 +117,13 @@ namespace FaceIcon.Tests
 			timer.Start();
 		}
 
+		// Where the picture box shows its picture: CenterImage centres it in the box.
+		public static Point PictureAt(IconForm form)
+		{
+			PictureBox box = (PictureBox)Field(form, "pictureBox1");
+			return new Point((box.ClientSize.Width - box.Image.Width) / 2, (box.ClientSize.Height - box.Image.Height) / 2);
+		}
+
 		public static int PictureWidth(IconForm form)
 		{
 			return ((PictureBox)Field(form, "pictureBox1")).ClientSize.Width;
