@@ -182,8 +182,8 @@ namespace FaceIcon
 	  DoLogging();
 	}
 	/// <summary>
-	/// Runs on the mailSender thread started from Form1_Load and writes to the label from that
-	/// thread. Any path ends by calling Application.Exit.
+	/// Runs on the mailSender thread started from Form1_Load; the label and Application.Exit are
+	/// passed to the form's own thread. Any path ends by calling Application.Exit.
 	/// </summary>
 	private void SendMailAndExit()//threaded method
 	{
@@ -191,12 +191,13 @@ namespace FaceIcon
 	  // message-form send is only noticed after each sleep, so stopping can lag up to a second.
 	  for(int i=0 ; i<5 ; i++)
 		{
-		  messageLabel.Text="送信まであと"+(5-i)+"秒";
+		  string count="送信まであと"+(5-i)+"秒";
+		  OnFormThread(delegate{messageLabel.Text=count;});
 		  Thread.Sleep(1000);
 		  if(canceled || finished)
 			return;
 		}
-	  messageLabel.Text="メールを送信中です";
+	  OnFormThread(delegate{messageLabel.Text="メールを送信中です";});
 	  try
 		{
 		  String bodyMessage = this.userProfile.Name + "さんから添付ファイルです。";
@@ -206,12 +207,24 @@ namespace FaceIcon
 		{
 		  MessageBox.Show("送信に失敗しました．SMTPサーバーの設定などを確認してください．\n"+e.Message);
 		  // Exit is only requested here, so return keeps the completed text from showing.
-		  Application.Exit();
+		  OnFormThread(new MethodInvoker(Application.Exit));
 		  return;
 		}
-	  messageLabel.Text="送信が完了しました";
+	  OnFormThread(delegate{messageLabel.Text="送信が完了しました";});
 	  Thread.Sleep(sleepTime);
-	  Application.Exit();
+	  OnFormThread(new MethodInvoker(Application.Exit));
+	}
+	/// <summary>
+	/// Runs action on the form's own thread, after what was passed there before it. Before the
+	/// window is shown, or once its close button has closed it (the send still goes on), there is
+	/// no window to pass it to, and it runs here.
+	/// </summary>
+	private void OnFormThread(MethodInvoker action)
+	{
+	  if(IsHandleCreated)
+		BeginInvoke(action);
+	  else
+		action();
 	}
 	private void DoNothing()
 	{

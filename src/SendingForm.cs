@@ -19,6 +19,7 @@ namespace FaceIcon
 		private System.Windows.Forms.LinkLabel cancenLabel;
 		System.Threading.Thread reporter;
 		bool canceled=false;
+		bool finished=false;
 
 		/// <summary> 
 		/// 必要なデザイナ変数です。
@@ -116,6 +117,7 @@ namespace FaceIcon
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.Text = "SendingForm";
 			this.Load += new System.EventHandler(this.SendingForm_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.SendingForm_Closing);
 			this.ResumeLayout(false);
 
 		}
@@ -135,22 +137,39 @@ namespace FaceIcon
 		/// <summary>
 		/// Runs on the worker thread. It makes 100 steps with at least 2 ms each, so at least 200
 		/// ms pass before the form closes with DialogResult OK; a cancel stops it at the next step
-		/// and closes the form with DialogResult Cancel. Each step is painted on the form's own
-		/// thread: under Mono, painting from here while the form's thread paints too broke the
-		/// form.
+		/// and closes the form with DialogResult Cancel. The progress bar and the form are only
+		/// touched on the form's own thread: under Mono, painting from here while the form's
+		/// thread paints too broke the form.
 		/// </summary>
 		void ReportProgress(){
-			progressBar.Visible=true;
-			progressBar.Minimum=0;
-			progressBar.Maximum=100;
-			progressBar.Value=0;
-			progressBar.Step=1;
+			progressBar.Invoke(new MethodInvoker(delegate{
+				progressBar.Visible=true;
+				progressBar.Minimum=0;
+				progressBar.Maximum=100;
+				progressBar.Value=0;
+				progressBar.Step=1;
+			}));
 			for(int i=0;i<100 && !canceled;++i){
 				progressBar.Invoke(new MethodInvoker(progressBar.PerformStep));
 				System.Threading.Thread.Sleep(2);
 			}
-			this.DialogResult=canceled?DialogResult.Cancel:DialogResult.OK;
-			this.Close();
+			this.Invoke(new MethodInvoker(delegate{
+				finished=true;
+				this.DialogResult=canceled?DialogResult.Cancel:DialogResult.OK;
+				this.Close();
+			}));
+		}
+
+		/// <summary>
+		/// The title bar's close works as キャンセル: the form stays until the worker closes it at
+		/// its next step, so the worker never steps a form that is gone.
+		/// </summary>
+		private void SendingForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			if(!finished){
+				canceled=true;
+				e.Cancel=true;
+			}
 		}
 
 		/// <summary>

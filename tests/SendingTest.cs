@@ -34,11 +34,14 @@ namespace FaceIcon.Tests
 		public void StopReceiver()
 		{
 			receiver.Dispose();
+			Control.CheckForIllegalCrossThreadCalls = false;
 		}
 
 		[Test, Timeout(30000)]
 		public void TheMessageWindowSendsTheNoteToTheMobileAddress()
 		{
+			// The sending window's worker must leave its controls to the window's own thread.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			MessagingForm form = new MessagingForm(config, user, target);
 			TestUtil.SetText(form, "richTextBox1", "See you at the station at ten");
 			bool sending = false;
@@ -65,6 +68,25 @@ namespace FaceIcon.Tests
 
 			TestUtil.Click(form, "button1_Click");
 
+			Assert.AreEqual(0, receiver.Messages.Count);
+		}
+
+		[Test, Timeout(30000)]
+		public void TheSendingWindowsCloseButtonCancelsOnceItsProgressHasStopped()
+		{
+			MessagingForm form = new MessagingForm(config, user, target);
+			Thread progress = null;
+			bool waited = false;
+			TestUtil.WhenOpen<SendingForm>(delegate(SendingForm sending) {
+				progress = (Thread)TestUtil.Field(sending, "reporter");
+				sending.Close();
+				waited = sending.Visible;
+			});
+
+			TestUtil.Click(form, "button1_Click");
+
+			Assert.IsTrue(waited, "the window waits for its progress");
+			Assert.IsFalse(progress.IsAlive);
 			Assert.AreEqual(0, receiver.Messages.Count);
 		}
 
@@ -108,6 +130,43 @@ namespace FaceIcon.Tests
 			Assert.AreEqual(1, log.Length);
 			StringAssert.EndsWith(": alice@example.com -> bob@example.com: " + files[0] + " " + files[1], log[0]);
 			Assert.AreEqual("送信が完了しました", ((Label)TestUtil.Field(form, "messageLabel")).Text);
+		}
+
+		// Shows the window as the program does, and returns once the send has ended it.
+		int RunCountingTextsFromOtherThreads(FileTransferForm form)
+		{
+			Thread formThread = Thread.CurrentThread;
+			int elsewhere = 0;
+			((Label)TestUtil.Field(form, "messageLabel")).TextChanged += delegate {
+				if (Thread.CurrentThread != formThread)
+					elsewhere++;
+			};
+			Application.Run(form);
+			((Thread)TestUtil.Field(form, "mailSender")).Join();
+			return elsewhere;
+		}
+
+		[Test, Timeout(30000)]
+		public void TheShownCountdownIsWrittenOnTheWindowsOwnThread()
+		{
+			FileTransferForm form = new FileTransferForm(config, user, target, TwoFiles());
+
+			Assert.AreEqual(0, RunCountingTextsFromOtherThreads(form));
+			Assert.AreEqual(1, receiver.Messages.Count);
+		}
+
+		[Test, Timeout(30000)]
+		public void TheFilesStillGoOutWhenTheCloseButtonClosesTheWindow()
+		{
+			FileTransferForm form = new FileTransferForm(config, user, target, TwoFiles());
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 1500;
+			timer.Tick += delegate { timer.Stop(); form.Close(); };
+			form.Shown += delegate { timer.Start(); };
+
+			RunCountingTextsFromOtherThreads(form);
+
+			Assert.AreEqual(1, receiver.Messages.Count);
 		}
 
 		[Test, Timeout(30000)]
