@@ -13,9 +13,11 @@ namespace FaceIcon{
 	public class Util{
 		// PictureBox にファイルの画像データを表示する
 		public static void LoadImage(PictureBox pictureBox,string fileName){
-			// FileShare.Read lets other readers open the same file while it loads.
+			// FileShare.Read lets other readers open the same file while it loads. A Bitmap read from
+			// a stream needs that stream for as long as it lives, so the picture box gets a copy.
 			using(FileStream fileStream=new FileStream(fileName,FileMode.Open,FileAccess.Read,FileShare.Read)){
-				pictureBox.Image=new Bitmap(fileStream);
+				using(Bitmap bitmap=new Bitmap(fileStream))
+					pictureBox.Image=new Bitmap(bitmap);
 			}
 		}
 		// フォームにファイルのアイコンデータを表示する（実際にはフォームの左上の四角いアイコン）
