@@ -18,20 +18,20 @@ namespace FaceIcon{
 			MessageBox.Show(message);
 		}
 		/// <summary>
-		/// With no attachments, the body encoding's BodyName is appended after the plain text type.
-		/// Any attachment gives the multipart value instead.
+		/// With no attachments, the body encoding's BodyName is the charset of the plain text type.
+		/// Any attachment gives the multipart value, with its boundary, instead.
 		/// </summary>
 		string ContentType(MailMessage mail){
 			if(mail.Attachments.Count==0)
-				return "text/plain; "+mail.BodyEncoding.BodyName;
+				return "text/plain; charset="+mail.BodyEncoding.BodyName;
 			else
-				return "mime multipart";
+				return "Multipart/Mixed;\r\n    boundary=\"--xxx--\"";
 		}
 		string Subject(MailMessage mail){
 			Encoding utf8=Encoding.Default;
 			Encoding jis=Encoding.GetEncoding(utf8.BodyName);
 			byte[] convertedSubject=Encoding.Convert(utf8,jis,utf8.GetBytes(mail.Subject));
-			string subject="=?"+jis.BodyName+"?B?"+Convert.ToBase64String(convertedSubject)+"=?=";
+			string subject="=?"+jis.BodyName+"?B?"+Convert.ToBase64String(convertedSubject)+"?=";
 			return subject;
 		}
 		/// <summary>
@@ -64,8 +64,6 @@ namespace FaceIcon{
 			message=message+"Subject: "+Subject(mail)+"\r\n";
 			message+="Mime-Version: 1.0\r\n";
 			message+="Content-Transfer-Encoding: 7bit\r\n";
-			message+="Content-Type: Multipart/Mixed;\r\n";
-			message+="    boundary=\"--xxx--\"\r\n";
 			return message;
 		}
 		void Print(NetworkStream stream,string s){
