@@ -22,9 +22,9 @@ namespace FaceIcon
             // boundary, e.g. width 30 gives 32.
             indexWidth = (int)((width + 3) & 0xFFFFFFFC);
             indexSize = indexWidth * height;
-            // Gives one mask bit per pixel, rounded up to a multiple of 4 bytes, e.g. indexWidth
-            // 32 gives 4 bytes and indexWidth 40 gives 5, rounded to 8.
-            maskWidth = (int)(((indexWidth / 8 + 3) & 0xFFFFFFFC));
+            // Gives one mask bit per pixel, rounded up to whole bytes and then to a multiple of 4
+            // bytes, e.g. indexWidth 32 gives 4 bytes and indexWidth 36 or 40 gives 5, rounded to 8.
+            maskWidth = (int)((((indexWidth + 7) / 8 + 3) & 0xFFFFFFFC));
             maskSize = maskWidth * height;
         }
     }

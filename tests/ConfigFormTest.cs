@@ -109,6 +109,26 @@ namespace FaceIcon.Tests
 		}
 
 		[Test]
+		public void AFaceWhoseWidthIsNoMultipleOfEightKeepsEachMaskRowToItself()
+		{
+			string path = Path.Combine(config.IconDirectory, "narrow.ico");
+			using (Bitmap face = new Bitmap(33, 33)) {
+				using (Graphics g = Graphics.FromImage(face)) {
+					g.Clear(Color.Lime);
+					g.FillRectangle(Brushes.Black, 32, 0, 1, 33);
+				}
+				new UtilBitmap(path, face).CreateBitmapIcon();
+			}
+
+			using (Icon icon = new Icon(path)) {
+				Bitmap read = icon.ToBitmap();
+				Assert.AreEqual(0, read.GetPixel(32, 0).A);
+				Assert.AreEqual(0, read.GetPixel(32, 32).A);
+				Assert.AreEqual(255, read.GetPixel(0, 1).A);
+			}
+		}
+
+		[Test]
 		public void AContactWithNoNameSavesNothing()
 		{
 			ConfigForm form = new ConfigForm(config, null, null);
