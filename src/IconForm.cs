@@ -247,7 +247,10 @@ namespace FaceIcon
 			resizeClipBmp = new Bitmap(clipBmp, ICON_WIDTH * (int)resizeClipRate, ICON_HEIGHT * (int)resizeClipRate);
 			
 			// graphics draws on this picture of the box's size, so the pen overlay never touches
-			// resizeClipBmp, which UpdateGraphics redraws from at the top left.
+			// resizeClipBmp, which UpdateGraphics redraws from at the top left. The selection's
+			// picture and its graphics are let go first.
+			graphics.Dispose();
+			pictureBox1.Image.Dispose();
 			pictureBox1.Image = new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
 			graphics = Graphics.FromImage(pictureBox1.Image);
 			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -670,8 +673,8 @@ namespace FaceIcon
 				// to 4 set the pen to that many icon pixels square.
 				case ToolMode.PEN:{
 					switch(e.KeyCode){
-						case Keys.B:{grid.pen = new Pen(Color.Black, 0.5f);UpdateGraphics();break;}
-						case Keys.W:{grid.pen = new Pen(Color.White, 0.5f);UpdateGraphics();break;}
+						case Keys.B:{grid.pen.Dispose();grid.pen = new Pen(Color.Black, 0.5f);UpdateGraphics();break;}
+						case Keys.W:{grid.pen.Dispose();grid.pen = new Pen(Color.White, 0.5f);UpdateGraphics();break;}
 						case Keys.G:{grid.visible = !grid.visible;UpdateGraphics();break;}
 						case Keys.U:{UndoStroke();break;}
 						case Keys.R:{RedoStroke();break;}
@@ -769,6 +772,7 @@ namespace FaceIcon
 			int x = point.X / (int)resizeClipRate * (int)resizeClipRate;
 			int y = point.Y / (int)resizeClipRate * (int)resizeClipRate;
 			graphics.DrawRectangle(pointPen, x, y, (int)resizeClipRate*penSize, (int)resizeClipRate*penSize);
+			pointPen.Dispose();
 		}
 		private void DrawGrids(){
 			for(int i=0;i<ICON_WIDTH;i++){
@@ -1821,6 +1825,7 @@ namespace FaceIcon
 		{
 			mode.tool = ToolMode.PEN;
 			grid.visible = true;
+			grid.pen.Dispose();
 			grid.pen = new Pen(Color.Black, 0.5f);
 			UpdateGraphics();
 		}
@@ -1829,6 +1834,7 @@ namespace FaceIcon
 		{
 			mode.tool = ToolMode.PEN;
 			grid.visible = true;
+			grid.pen.Dispose();
 			grid.pen = new Pen(Color.White, 0.5f);
 			UpdateGraphics();
 		}
@@ -1861,8 +1867,11 @@ namespace FaceIcon
 		{
 			mode.tool = ToolMode.SELECT;
 			ChangeFormState(mode.tool);
-			// A fresh copy of resizeBmp replaces the cropped view, and graphics is re-created on
-			// it so selection drawing no longer paints on the pen view.
+			// A fresh copy of resizeBmp replaces the cropped view, which is let go with its
+			// graphics, and graphics is re-created on it so selection drawing no longer paints on
+			// the pen view.
+			graphics.Dispose();
+			pictureBox1.Image.Dispose();
 			pictureBox1.Image = new Bitmap(resizeBmp);
 			graphics = Graphics.FromImage(pictureBox1.Image);
 			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
