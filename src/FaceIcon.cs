@@ -14,7 +14,7 @@ namespace FaceIcon
 		/// <summary>
 		/// Faceアイコンを起動します。
 		/// コマンドライン引数として渡されたアドレスで起動した場合、Faceで情報交換する資格をチェックして問題がなければ、Faceアイコンを表示したり、メッセージング画面を表示したりします。
-		/// FaceIcon [[-n NAME] -a IP_ADDRESS [-m MOBILE_MAIL_ADDRESS] -d PROGRAM_DIRECTORY] [FILENAME]...
+		/// FaceIcon [[-n NAME] -a MAIL_ADDRESS [-m MOBILE_MAIL_ADDRESS] -d PROGRAM_DIRECTORY] [FILENAME]...
 		/// -n 相手先の名称
 		/// -a 相手先のアドレス
 		/// -m 相手先の携帯アドレス

@@ -118,13 +118,13 @@ namespace FaceIcon
 	  this.MinimizeBox = false;
 	  this.Name = "FileTransferForm";
 	  this.Text = "title";
-	  this.Load += new System.EventHandler(this.Form1_Load);
+	  this.Load += new System.EventHandler(this.FileTransferForm_Load);
 	  this.ResumeLayout(false);
 
 	}
 		#endregion
 
-	private void Form1_Load(object sender, System.EventArgs e)
+	private void FileTransferForm_Load(object sender, System.EventArgs e)
 	{
 	  // With no icon path the default picture stays; a path to a missing file is skipped silently.
 	  if(targetProfile.IconPath != null)
@@ -182,8 +182,9 @@ namespace FaceIcon
 	  DoLogging();
 	}
 	/// <summary>
-	/// Runs on the mailSender thread started from Form1_Load; the label and Application.Exit are
-	/// passed to the form's own thread. Any path ends by calling Application.Exit.
+	/// Runs on the mailSender thread started from FileTransferForm_Load; the label and
+	/// Application.Exit are passed to the form's own thread. Any path ends by calling
+	/// Application.Exit.
 	/// </summary>
 	private void SendMailAndExit()//threaded method
 	{

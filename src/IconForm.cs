@@ -60,7 +60,7 @@ namespace FaceIcon
 		private System.Windows.Forms.Panel panelOpen;
 		private System.Windows.Forms.Panel panelSelect;
 		private System.Windows.Forms.Panel panelPen;
-		private System.Windows.Forms.Panel panelCencel;
+		private System.Windows.Forms.Panel panelCancel;
 		private System.Windows.Forms.Label label29;
 		private System.Windows.Forms.Label label28;
 		private System.Windows.Forms.Button buttonCancel;
@@ -143,7 +143,7 @@ namespace FaceIcon
 			switch(tm){
 				case ToolMode.NONE:{
 					panelOpen.Visible = true;
-					panelCencel.Visible = true;
+					panelCancel.Visible = true;
 					
 					panelPen.Visible = false;
 					panelSelect.Visible = false;
@@ -964,7 +964,7 @@ namespace FaceIcon
 			this.label15 = new System.Windows.Forms.Label();
 			this.label14 = new System.Windows.Forms.Label();
 			this.label27 = new System.Windows.Forms.Label();
-			this.panelCencel = new System.Windows.Forms.Panel();
+			this.panelCancel = new System.Windows.Forms.Panel();
 			this.label29 = new System.Windows.Forms.Label();
 			this.label28 = new System.Windows.Forms.Label();
 			this.panelOpen.SuspendLayout();
@@ -973,7 +973,7 @@ namespace FaceIcon
 			this.panelPen.SuspendLayout();
 			this.groupBox1.SuspendLayout();
 			this.groupBox3.SuspendLayout();
-			this.panelCencel.SuspendLayout();
+			this.panelCancel.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// pictureBox1
@@ -1634,17 +1634,17 @@ namespace FaceIcon
 			this.label27.TabIndex = 29;
 			this.label27.Text = "を押してください．";
 			// 
-			// panelCencel
+			// panelCancel
 			// 
-			this.panelCencel.BackColor = System.Drawing.SystemColors.Window;
-			this.panelCencel.Controls.AddRange(new System.Windows.Forms.Control[] {
+			this.panelCancel.BackColor = System.Drawing.SystemColors.Window;
+			this.panelCancel.Controls.AddRange(new System.Windows.Forms.Control[] {
 																					   this.label29,
 																					   this.label28,
 																					   this.buttonCancel});
-			this.panelCencel.Location = new System.Drawing.Point(8, 192);
-			this.panelCencel.Name = "panelCencel";
-			this.panelCencel.Size = new System.Drawing.Size(384, 28);
-			this.panelCencel.TabIndex = 31;
+			this.panelCancel.Location = new System.Drawing.Point(8, 192);
+			this.panelCancel.Name = "panelCancel";
+			this.panelCancel.Size = new System.Drawing.Size(384, 28);
+			this.panelCancel.TabIndex = 31;
 			// 
 			// label29
 			// 
@@ -1672,7 +1672,7 @@ namespace FaceIcon
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 12);
 			this.ClientSize = new System.Drawing.Size(402, 608);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
-																		   this.panelCencel,
+																		   this.panelCancel,
 																		   this.pictureBox1,
 																		   this.panelPen,
 																		   this.panelOpen,
@@ -1691,7 +1691,7 @@ namespace FaceIcon
 			this.panelPen.ResumeLayout(false);
 			this.groupBox1.ResumeLayout(false);
 			this.groupBox3.ResumeLayout(false);
-			this.panelCencel.ResumeLayout(false);
+			this.panelCancel.ResumeLayout(false);
 			this.ResumeLayout(false);
 
 		}

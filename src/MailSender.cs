@@ -28,9 +28,9 @@ namespace FaceIcon{
 				return "Multipart/Mixed;\r\n    boundary=\"--xxx--\"";
 		}
 		string Subject(MailMessage mail){
-			Encoding utf8=Encoding.Default;
-			Encoding jis=Encoding.GetEncoding(utf8.BodyName);
-			byte[] convertedSubject=Encoding.Convert(utf8,jis,utf8.GetBytes(mail.Subject));
+			Encoding defaultEncoding=Encoding.Default;
+			Encoding jis=Encoding.GetEncoding(defaultEncoding.BodyName);
+			byte[] convertedSubject=Encoding.Convert(defaultEncoding,jis,defaultEncoding.GetBytes(mail.Subject));
 			string subject="=?"+jis.BodyName+"?B?"+Convert.ToBase64String(convertedSubject)+"?=";
 			return subject;
 		}

@@ -16,7 +16,7 @@ namespace FaceIcon
 		Config config;
 		UserProfile userProfile;
 		TargetProfile targetProfile;
-		private System.Windows.Forms.LinkLabel cancenLabel;
+		private System.Windows.Forms.LinkLabel cancelLabel;
 		System.Threading.Thread reporter;
 		bool canceled=false;
 		bool finished=false;
@@ -66,7 +66,7 @@ namespace FaceIcon
 			this.pictureBox1 = new System.Windows.Forms.PictureBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.progressBar = new System.Windows.Forms.ProgressBar();
-			this.cancenLabel = new System.Windows.Forms.LinkLabel();
+			this.cancelLabel = new System.Windows.Forms.LinkLabel();
 			this.SuspendLayout();
 			// 
 			// pictureBox1
@@ -93,21 +93,21 @@ namespace FaceIcon
 			this.progressBar.Step = 1;
 			this.progressBar.TabIndex = 16;
 			// 
-			// cancenLabel
+			// cancelLabel
 			// 
-			this.cancenLabel.Location = new System.Drawing.Point(104, 48);
-			this.cancenLabel.Name = "cancenLabel";
-			this.cancenLabel.Size = new System.Drawing.Size(56, 16);
-			this.cancenLabel.TabIndex = 17;
-			this.cancenLabel.TabStop = true;
-			this.cancenLabel.Text = "キャンセル";
-			this.cancenLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.cancenLabel_LinkClicked);
+			this.cancelLabel.Location = new System.Drawing.Point(104, 48);
+			this.cancelLabel.Name = "cancelLabel";
+			this.cancelLabel.Size = new System.Drawing.Size(56, 16);
+			this.cancelLabel.TabIndex = 17;
+			this.cancelLabel.TabStop = true;
+			this.cancelLabel.Text = "キャンセル";
+			this.cancelLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.cancelLabel_LinkClicked);
 			// 
 			// SendingForm
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 12);
 			this.ClientSize = new System.Drawing.Size(168, 69);
-			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.cancenLabel,
+			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.cancelLabel,
 																		  this.progressBar,
 																		  this.label1,
 																		  this.pictureBox1});
@@ -176,7 +176,7 @@ namespace FaceIcon
 		/// Cancel makes the worker close this form with DialogResult Cancel, so MessagingForm, which
 		/// opens it, ends the application without sending.
 		/// </summary>
-		private void cancenLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		private void cancelLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			canceled=true;
 		}

@@ -63,7 +63,7 @@ namespace FaceIcon.Tests
 		{
 			MessagingForm form = new MessagingForm(config, user, target);
 			TestUtil.WhenOpen<SendingForm>(delegate(SendingForm sending) {
-				TestUtil.Call(sending, "cancenLabel_LinkClicked", sending, new LinkLabelLinkClickedEventArgs(null));
+				TestUtil.Call(sending, "cancelLabel_LinkClicked", sending, new LinkLabelLinkClickedEventArgs(null));
 			});
 
 			TestUtil.Click(form, "button1_Click");
@@ -116,7 +116,7 @@ namespace FaceIcon.Tests
 			string[] files = TwoFiles();
 			FileTransferForm form = new FileTransferForm(config, user, target, files);
 
-			TestUtil.Click(form, "Form1_Load");
+			TestUtil.Click(form, "FileTransferForm_Load");
 			((Thread)TestUtil.Field(form, "mailSender")).Join();
 
 			Assert.AreEqual(1, receiver.Messages.Count);
@@ -178,7 +178,7 @@ namespace FaceIcon.Tests
 				((Button)TestUtil.Field(note, "submitButton")).PerformClick();
 			});
 
-			TestUtil.Click(form, "Form1_Load");
+			TestUtil.Click(form, "FileTransferForm_Load");
 			TestUtil.Call(form, "AddMessageLabel_LinkClicked", form, new LinkLabelLinkClickedEventArgs(null));
 			((Thread)TestUtil.Field(form, "mailSender")).Join();
 
