@@ -7,7 +7,6 @@ using System.IO;
 using System.Web;
 using System.Web.Mail;
 using System.Globalization;
-using System.Diagnostics;
 
 namespace FaceIcon
 {
@@ -243,8 +242,6 @@ namespace FaceIcon
 	/// </summary>
 	private void DoLogging()
 	{
-	  String processName = Process.GetCurrentProcess().ProcessName;
-	  String workingFolder = System.Environment.CurrentDirectory;
 	  string log = GetDateString()+": "+
 						   this.userProfile.Address+" -> "+
 						   this.targetProfile.Address+": "+

@@ -46,8 +46,7 @@ namespace FaceIcon{
 			// Field i fills bytes cut[i] to cut[i+1]-1 with the low bytes of BitConverter's
 			// output, so width takes only byte 6.
 			int [] cut={0,2,4,6,7,8,9,10,12,14,18,22};
-			int[] array;
-			int[] temp={
+			int[] array={
 					reserved1,
 					type,
 					imageCount,
@@ -60,7 +59,6 @@ namespace FaceIcon{
 					size,
 					offset
 				   };
-			array=temp;
 
 			for(int i=0;i<cut.Length-1;++i){
 				for(int j=cut[i];j<cut[i+1];++j){
@@ -86,10 +84,10 @@ namespace FaceIcon{
 
 		public BitmapInfoHeader(ImageSize imageSize){
 			size=40;
-			width=(short)imageSize.width;
+			width=imageSize.width;
 			// The height is doubled because the image stores the colour index rows and then the
 			// mask rows.
-			height=((short)imageSize.height)*2;
+			height=imageSize.height*2;
 			planes=1;
 			bitPerPixel=8;
 			sizeImage=imageSize.indexSize+imageSize.maskSize;
@@ -103,8 +101,7 @@ namespace FaceIcon{
 			// bitPerPixel.
 			int [] cut={0,4,8,12,14,16,20,24,28,32,36,40};
 
-			int[] array;
-			int[] temp={
+			int[] array={
 						   size,
 						   width,
 						   height,
@@ -117,7 +114,6 @@ namespace FaceIcon{
 						   colorPalete,
 						   colorImportant
 					   };
-			array=temp;
 			for(int i=0;i<cut.Length-1;++i){
 				for(int j=cut[i];j<cut[i+1];++j){
 					bytes[j]=BitConverter.GetBytes(array[i])[j-cut[i]];

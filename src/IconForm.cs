@@ -227,11 +227,10 @@ namespace FaceIcon
 			else start.Y = selectRegion.End.Y;
 			
 
-			Bitmap cbmp;
 			// Display coordinates are divided by resizeRate to map back onto originalBmp, with
 			// start as the top-left corner whichever way the user dragged. For example, with
 			// resizeRate 0.5 a corner at 100 on screen is pixel 200 of the original.
-			cbmp= originalBmp.Clone(new Rectangle((int)( start.X / resizeRate),
+			Bitmap cbmp = originalBmp.Clone(new Rectangle((int)( start.X / resizeRate),
 			                                               (int)( start.Y / resizeRate),
 			                                               (int)( Math.Abs(selectRegion.End.X - selectRegion.Start.X) / resizeRate),
 			                                               (int)( Math.Abs(selectRegion.End.Y - selectRegion.Start.Y) / resizeRate)),
@@ -272,7 +271,6 @@ namespace FaceIcon
 		private void initFillPoints(){
 			for (int i = 0; i < ICON_WIDTH; i++){
 				for (int j = 0; j < ICON_HEIGHT; j++){
-					clipBmp.GetPixel(i,j);
 					if(clipBmp.GetPixel(i,j) == Color.FromArgb(0,0,0,0)){
 						filledPixels[i,j] = true;
 					}
@@ -445,14 +443,8 @@ namespace FaceIcon
 				Bitmap resizeBmp = iconForm.resizeBmp;
 				Point resizeBmpPoint = iconForm.resizeBmpPoint;
 				
-				Point mouseP;
-				mouseP = new Point();
-				mouseP.X = p.X;
-				mouseP.Y = p.Y;
-				Point center;
-				center = new Point();
-				center.X = (int)((start.X+end.X)/2);
-				center.Y = (int)((start.Y+end.Y)/2);
+				Point mouseP = p;
+				Point center = new Point((start.X+end.X)/2, (start.Y+end.Y)/2);
 
 				if(mouseP.X < 0){ mouseP.X = 0;}
 				else if (mouseP.X > resizeBmp.Width){ mouseP.X = resizeBmp.Width ; }
@@ -496,7 +488,7 @@ namespace FaceIcon
 				Bitmap resizeBmp = iconForm.resizeBmp;
 				Point resizeBmpPoint = iconForm.resizeBmpPoint;
 				
-				Point center = new Point((int)((start.X+end.X)/2),(int)((start.Y+end.Y)/2));
+				Point center = new Point((start.X+end.X)/2,(start.Y+end.Y)/2);
 
 				// The mouse position plus the stored offset gives the new centre of the selection.
 				x = p.X - resizeBmpPoint.X + moveDefault.X;
@@ -529,10 +521,10 @@ namespace FaceIcon
 
 				// Start and End are rebuilt from the centre with halves truncated. An odd size
 				// such as 101 becomes 100 after a move.
-				start.X = mouseP.X - (int)(w/2);
-				start.Y = mouseP.Y - (int)(h/2);
-				end.X = mouseP.X + (int)(w/2);
-				end.Y = mouseP.Y + (int)(h/2);
+				start.X = mouseP.X - w/2;
+				start.Y = mouseP.Y - h/2;
+				end.X = mouseP.X + w/2;
+				end.Y = mouseP.Y + h/2;
 
 				bold = true;
 				iconForm.UpdateGraphics();

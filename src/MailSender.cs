@@ -79,7 +79,7 @@ namespace FaceIcon{
 			if(command!=null)
 				Print(stream,command+"\r\n");
 			int bufferLength=client.ReceiveBufferSize;
-			byte[] receivedData=new byte[(uint)bufferLength];
+			byte[] receivedData=new byte[bufferLength];
 			
 			// A single Read is made, and the whole buffer is decoded, including bytes left zero.
 			stream.Read(receivedData,0,bufferLength);

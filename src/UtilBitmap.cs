@@ -20,11 +20,11 @@ namespace FaceIcon
             arrayWidth = width * 4;
             // Rounds the width up to a multiple of 4 so each 8-bit index row is padded to a 4-byte
             // boundary, e.g. width 30 gives 32.
-            indexWidth = (int)((width + 3) & 0xFFFFFFFC);
+            indexWidth = (width + 3) & ~3;
             indexSize = indexWidth * height;
             // Gives one mask bit per pixel, rounded up to whole bytes and then to a multiple of 4
             // bytes, e.g. indexWidth 32 gives 4 bytes and indexWidth 36 or 40 gives 5, rounded to 8.
-            maskWidth = (int)((((indexWidth + 7) / 8 + 3) & 0xFFFFFFFC));
+            maskWidth = ((indexWidth + 7) / 8 + 3) & ~3;
             maskSize = maskWidth * height;
         }
     }
