@@ -203,9 +203,7 @@ namespace FaceIcon
 			resizeBmpPoint = new Point((pictureBox1.ClientSize.Width - resizeBmp.Width) / 2,
 			                           (pictureBox1.ClientSize.Height - resizeBmp.Height) / 2);
 
-			pictureBox1.Image = new Bitmap(resizeBmp);
-			graphics = Graphics.FromImage(pictureBox1.Image);
-			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			ShowPicture(new Bitmap(resizeBmp));
 
 			selectRegion = new SelectRegion(this);
 			clipBmp = null;
@@ -214,6 +212,17 @@ namespace FaceIcon
 			dotHolder.Clear();
 			strokeHolder = null;
 			undoCount = 0;
+		}
+		/// <summary>
+		/// pictureBox1 shows picture and graphics draws on it; the picture and graphics it replaces
+		/// are let go.
+		/// </summary>
+		private void ShowPicture(Bitmap picture){
+			if(graphics != null) graphics.Dispose();
+			if(pictureBox1.Image != null) pictureBox1.Image.Dispose();
+			pictureBox1.Image = picture;
+			graphics = Graphics.FromImage(picture);
+			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 		}
 		private void ClipSelection(){
 			if(selectRegion.Path == null){
@@ -246,13 +255,8 @@ namespace FaceIcon
 			resizeClipBmp = new Bitmap(clipBmp, ICON_WIDTH * (int)resizeClipRate, ICON_HEIGHT * (int)resizeClipRate);
 			
 			// graphics draws on this picture of the box's size, so the pen overlay never touches
-			// resizeClipBmp, which UpdateGraphics redraws from at the top left. The selection's
-			// picture and its graphics are let go first.
-			graphics.Dispose();
-			pictureBox1.Image.Dispose();
-			pictureBox1.Image = new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
-			graphics = Graphics.FromImage(pictureBox1.Image);
-			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			// resizeClipBmp, which UpdateGraphics redraws from at the top left.
+			ShowPicture(new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height));
 			graphics.DrawImage(resizeClipBmp, 0, 0);
 			
 			// Only an image passed to the constructor has its fully transparent pixels (ARGB
@@ -1859,14 +1863,9 @@ namespace FaceIcon
 		{
 			mode.tool = ToolMode.SELECT;
 			ChangeFormState(mode.tool);
-			// A fresh copy of resizeBmp replaces the cropped view, which is let go with its
-			// graphics, and graphics is re-created on it so selection drawing no longer paints on
-			// the pen view.
-			graphics.Dispose();
-			pictureBox1.Image.Dispose();
-			pictureBox1.Image = new Bitmap(resizeBmp);
-			graphics = Graphics.FromImage(pictureBox1.Image);
-			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			// A fresh copy of resizeBmp replaces the cropped view, so selection drawing no longer
+			// paints on the pen view.
+			ShowPicture(new Bitmap(resizeBmp));
 			UpdateGraphics();
 		}
 	}
