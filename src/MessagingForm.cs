@@ -256,9 +256,8 @@ namespace FaceIcon
 				}
 				
 				if(name!=targetProfile.Name){
-					// A rename leaves the old shortcut on the desktop, where TargetProfile.Save wrote
-					// it, so it is deleted by the old name.
-					System.IO.File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)+@"\"+name+".lnk");
+					// A rename leaves the old shortcut in place, so it is deleted by the old name.
+					System.IO.File.Delete(TargetProfile.ShortcutPath(name));
 				}
 			}
 			UpdateDisplay();

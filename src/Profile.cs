@@ -95,13 +95,15 @@ namespace FaceIcon{
 				mobileAddress=value;
 			}
 		}
+		// 相手のショートカットの位置（デスクトップの「名前.lnk」）
+		public static string ShortcutPath(string name){
+			return Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)+@"\"+name+".lnk";
+		}
 		public void Save(Config config){
-			string desktopPath=Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-
 			// Contact fields reach the shortcut as -n, -a, -m and -d switches, each value in
 			// double quotes.
 			string argument="-n \""+Name+"\" -a \""+Address+"\" -m \""+MobileAddress+"\" -d \""+config.ProgramDirectory+"\"";
-			string path=desktopPath+@"\"+Name+".lnk";
+			string path=ShortcutPath(Name);
 			// Any existing shortcut with the same name is replaced.
 			if(File.Exists(path)){
 				File.Delete(path);
